@@ -72,8 +72,6 @@ public class RichTextBoxPrintHelper
     {
         try
         {
-            // Handlers are added on each call, so the same PrintDocument passed twice would run
-            // every handler twice per page.
             printDocument.BeginPrint += new PrintEventHandler(printDocument_BeginPrint);
             printDocument.EndPrint += new PrintEventHandler(printDocument_EndPrint);
             printDocument.PrintPage += new PrintPageEventHandler(printDocument_PrintPage);
@@ -86,6 +84,10 @@ public class RichTextBoxPrintHelper
         catch (Exception ex)
         {
             _helperexception = ex;
+        }
+        finally
+        {
+            RemoveHandlers(printDocument);
         }
     }
 
@@ -113,6 +115,19 @@ public class RichTextBoxPrintHelper
         {
             _helperexception = ex;
         }
+        finally
+        {
+            RemoveHandlers(printDocument);
+        }
+    }
+
+    // Takes the handlers off again once the job is over, so a document printed again runs each
+    // of them once per page
+    private void RemoveHandlers(PrintDocument printDocument)
+    {
+        printDocument.BeginPrint -= new PrintEventHandler(printDocument_BeginPrint);
+        printDocument.EndPrint -= new PrintEventHandler(printDocument_EndPrint);
+        printDocument.PrintPage -= new PrintPageEventHandler(printDocument_PrintPage);
     }
 
     // BeginPrint event handler: Clear flags
@@ -140,11 +155,14 @@ public class RichTextBoxPrintHelper
         }
         else
         {
-            // Page numbers are printed only together with a header; pagenumberson by itself prints
-            // nothing.
             if (headeron)
             {
                 e.Graphics.DrawString(headerstring, headerfont, Brushes.Black, 95, 70);
+            }
+            else if (pagenumberson)
+            {
+                e.Graphics.DrawString("Page - " + PageNumber.ToString(), headerfont,
+                                        Brushes.Black, 95, 70);
             }
         }
 
@@ -355,9 +373,8 @@ public class RichTextBoxPrintHelper
         int r = SendMessage(control.Handle, EM_SETCHARFORMAT, SCF_SELECTION, wp);
         Marshal.FreeCoTaskMem(wp);
 
-        // EM_SETCHARFORMAT returns zero when it fails, so this returns true exactly when the call
-        // failed.
-        return (r == 0);
+        // EM_SETCHARFORMAT returns zero when it fails
+        return (r != 0);
     }
 
     // Set font size of currently selected text
@@ -375,7 +392,7 @@ public class RichTextBoxPrintHelper
         int r = SendMessage(control.Handle, EM_SETCHARFORMAT, SCF_SELECTION, wp);
         Marshal.FreeCoTaskMem(wp);
 
-        return (r == 0);
+        return (r != 0);
     }
 
     // Toggle bold font of currently selected text
@@ -399,8 +416,8 @@ public class RichTextBoxPrintHelper
     }
 
     /// <summary>
-    /// Changes only the attributes named in mask, setting each one that is present in effect; the
-    /// return value has the same inverted sense as SetSelectionFont.
+    /// Changes only the attributes named in mask, setting each one that is present in effect; true
+    /// when the message succeeded, as in SetSelectionFont.
     /// </summary>
     private bool SetSelectionStyle(uint mask, uint effect)
     {
@@ -415,7 +432,6 @@ public class RichTextBoxPrintHelper
         int r = SendMessage(control.Handle, EM_SETCHARFORMAT, SCF_SELECTION, wp);
         Marshal.FreeCoTaskMem(wp);
 
-        // True when the message returned zero, i.e. when the call failed.
-        return (r == 0);
+        return (r != 0);
     }
 }

@@ -299,9 +299,8 @@ namespace prinezo
             {
                 try
                 {
+                    // Leaves the stream open for the caller, as the MD5 stream overload does.
                     byte[] shaval = sha.ComputeHash(fs);
-                    // Unlike the MD5 stream overload, this one closes the caller's stream.
-                    fs.Close();
                     StringBuilder sb = new StringBuilder();
                     for (int j = 0; j < shaval.Length; j++)
                     {
