@@ -127,6 +127,14 @@ public class FormTests
         rtt.SelectOnClick(box, new MouseEventArgs(MouseButtons.Left, 1, p.X + 1, p.Y + 1, 0));
         Assert.Equal("two", box.SelectedText);
 
+        // A paragraph that wraps over several rows above the clicked line
+        box.WordWrap = true;
+        box.Width = 80;
+        box.Text = "one two three four five six seven eight\nnine";
+        p = box.GetPositionFromCharIndex(box.TextLength - 2);
+        rtt.SelectOnClick(box, new MouseEventArgs(MouseButtons.Left, 1, p.X + 1, p.Y + 1, 0));
+        Assert.Equal("nine", box.SelectedText);
+
         TextBox other = new TextBox();
         other.Text = "one";
         rtt.SelectOnClick(other, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));

@@ -121,10 +121,10 @@ namespace prinezo
                     rtb.Select(charIndex, 1);
                     charIndex = rtb.GetFirstCharIndexOfCurrentLine();
                     lineIndex = rtb.GetLineFromCharIndex(charIndex);
-                    // Lines splits on hard line breaks while the index counts wrapped lines, so
-                    // with word wrap the two can disagree or run out of range; the catch then
-                    // clears the selection.
-                    line = rtb.Lines[lineIndex];
+                    // The line runs to the next line's first char, or to the end of the text; the
+                    // index counts wrapped lines, so a wrapped line is taken as shown.
+                    int next = rtb.GetFirstCharIndexFromLine(lineIndex + 1);
+                    line = rtb.Text.Substring(charIndex, (next < 0 ? rtb.TextLength : next) - charIndex).TrimEnd('\n');
                     lineIndex = line.Length;
                     rtb.Select(charIndex, lineIndex);
                 }
