@@ -233,10 +233,11 @@ namespace prinezo
             {
                 try
                 {
-                    // If ComputeHash throws, the stream is left open.
-                    FileStream fstream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read);
-                    byte[] md5val = md5.ComputeHash(fstream);
-                    fstream.Close();
+                    byte[] md5val;
+                    using (FileStream fstream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
+                        md5val = md5.ComputeHash(fstream);
+                    }
                     StringBuilder sb = new StringBuilder();
                     for (int j = 0; j < md5val.Length; j++)
                     {
@@ -279,9 +280,11 @@ namespace prinezo
             {
                 try
                 {
-                    FileStream fstream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read);
-                    byte[] shaval = sha.ComputeHash(fstream);
-                    fstream.Close();
+                    byte[] shaval;
+                    using (FileStream fstream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
+                        shaval = sha.ComputeHash(fstream);
+                    }
                     StringBuilder sb = new StringBuilder();
                     for (int j = 0; j < shaval.Length; j++)
                     {
