@@ -38,7 +38,7 @@ namespace prinezo
         // Relieve path of ambiguity of knowing the physical directory that may contain a filename.
         public string GetShortFilename(string path)
         {
-            int i, j, newind;
+            int i, j;
             string s;
             StringBuilder RevName = new StringBuilder();
             StringBuilder NewName = new StringBuilder();
@@ -56,9 +56,7 @@ namespace prinezo
             }
             // Re-append chars in reverse
             j = RevName.Length - 1;
-            // newind is never read.
-            newind = 1;
-            for (; j > -1; j--, newind++)
+            for (; j > -1; j--)
             {
                 NewName.Append(RevName[j]);
             }
