@@ -351,7 +351,7 @@ public class RichTextBoxPrintHelper
     public void FormatRangeDone()
     {
         // Null pointer signals cleanup
-        IntPtr lParam = new IntPtr(0);
+        IntPtr lParam = IntPtr.Zero;
 
         // Let the control know of cached info cleanup
         SendMessage(control.Handle, EM_FORMATRANGE, 0, lParam);
