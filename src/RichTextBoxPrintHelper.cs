@@ -367,11 +367,11 @@ public class RichTextBoxPrintHelper
         // Copies at most 31 chars; the array starts zeroed, so the name is always terminated.
         face.CopyTo(0, fmt.szFaceName, 0, Math.Min(31, face.Length));
 
-        IntPtr wp = Marshal.AllocCoTaskMem(Marshal.SizeOf(fmt));
-        Marshal.StructureToPtr(fmt, wp, false);
+        IntPtr lParam = Marshal.AllocCoTaskMem(Marshal.SizeOf(fmt));
+        Marshal.StructureToPtr(fmt, lParam, false);
 
-        int r = SendMessage(control.Handle, EM_SETCHARFORMAT, SCF_SELECTION, wp);
-        Marshal.FreeCoTaskMem(wp);
+        int r = SendMessage(control.Handle, EM_SETCHARFORMAT, SCF_SELECTION, lParam);
+        Marshal.FreeCoTaskMem(lParam);
 
         // EM_SETCHARFORMAT returns zero when it fails
         return (r != 0);
@@ -386,11 +386,11 @@ public class RichTextBoxPrintHelper
         // yHeight is in twips: points * 20, e.g. 12 pt -> 240.
         fmt.yHeight = size * 20;
 
-        IntPtr wp = Marshal.AllocCoTaskMem(Marshal.SizeOf(fmt));
-        Marshal.StructureToPtr(fmt, wp, false);
+        IntPtr lParam = Marshal.AllocCoTaskMem(Marshal.SizeOf(fmt));
+        Marshal.StructureToPtr(fmt, lParam, false);
 
-        int r = SendMessage(control.Handle, EM_SETCHARFORMAT, SCF_SELECTION, wp);
-        Marshal.FreeCoTaskMem(wp);
+        int r = SendMessage(control.Handle, EM_SETCHARFORMAT, SCF_SELECTION, lParam);
+        Marshal.FreeCoTaskMem(lParam);
 
         return (r != 0);
     }
@@ -426,11 +426,11 @@ public class RichTextBoxPrintHelper
         fmt.dwMask = mask;
         fmt.dwEffects = effect;
 
-        IntPtr wp = Marshal.AllocCoTaskMem(Marshal.SizeOf(fmt));
-        Marshal.StructureToPtr(fmt, wp, false);
+        IntPtr lParam = Marshal.AllocCoTaskMem(Marshal.SizeOf(fmt));
+        Marshal.StructureToPtr(fmt, lParam, false);
 
-        int r = SendMessage(control.Handle, EM_SETCHARFORMAT, SCF_SELECTION, wp);
-        Marshal.FreeCoTaskMem(wp);
+        int r = SendMessage(control.Handle, EM_SETCHARFORMAT, SCF_SELECTION, lParam);
+        Marshal.FreeCoTaskMem(lParam);
 
         return (r != 0);
     }
